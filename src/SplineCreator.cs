@@ -461,6 +461,8 @@ public class SplineCreator : MonoBehaviour
         if (t > 1)
         {
             t--;
+            growSpline();
+            updateObstacles();
         }
 
 

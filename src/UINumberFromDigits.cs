@@ -36,8 +36,8 @@ public class UINumberFromDigits : MonoBehaviour
             float currentXoffset = 0;
             int digitCounter = 0;
 
-            // With number 0 or negative, no digits are drawn, and surplus children from a longer
-            // earlier number stay visible.
+            // With number 0 or negative, no digits are drawn; children left from a longer earlier
+            // number are removed below.
             while (number > 0)
             {
                 int thisDigit = number % 10;
@@ -74,6 +74,10 @@ public class UINumberFromDigits : MonoBehaviour
                 }
 
                 digitCounter++;
+            }
+            for (int i = digitCounter; i < curChildren; i++)
+            {
+                GameObject.Destroy(gameObject.transform.GetChild(i).gameObject);
             }
         }
     }

@@ -23,9 +23,9 @@ public class flightpath : MonoBehaviour
             pathIcons[i].transform.position = vec;
         }
         Vector3 lookAt = lookHelper.transform.position + lookHelper.transform.forward * maxDistance;
-        // This turns the camera by at most rotationSpeed degrees per second; lookAt is a world
-        // point, and it is passed here as a direction.
-        Vector3 camLook = Vector3.RotateTowards(cam.transform.forward, lookAt, radRotSpeed * Time.deltaTime, 0.0f);
+        // This turns the camera by at most rotationSpeed degrees per second toward the world point
+        // lookAt.
+        Vector3 camLook = Vector3.RotateTowards(cam.transform.forward, lookAt - cam.transform.position, radRotSpeed * Time.deltaTime, 0.0f);
         cam.transform.rotation = Quaternion.LookRotation(camLook);
     }
 }

@@ -6,8 +6,7 @@ public class init : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// Stores the literal 3, so the playerMaxHits field set in the Inspector has no effect.
-		GlobalDataContainer.Instance.storeIntValue(3, "playerMaxHits");
+		GlobalDataContainer.Instance.storeIntValue(playerMaxHits, "playerMaxHits");
 	}
 	
 	// Update is called once per frame
