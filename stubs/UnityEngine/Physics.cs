@@ -9,14 +9,13 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public float drag;
-        public float mass = 1;
         Vector3 force;
 
         public void AddForce(Vector3 force) => this.force += force;
 
         internal void Step(float dt)
         {
-            velocity = velocity * (1 - drag * dt) + force / mass * dt;
+            velocity = velocity * (1 - drag * dt) + force * dt;
             force = Vector3.zero;
             transform.position += velocity * dt;
         }
