@@ -42,36 +42,36 @@ public class UIgeneralControl : MonoBehaviour
         Application.targetFrameRate = 60;
 
         // check GloabDataContainer for the relevant generic parameters
-        if (!GlobalDataContainer.Instance.valueExists("levelSeed", (int)0))
+        if (!GlobalDataContainer.Instance.valueExists("levelSeed", 0))
         {
             // Seed 0 tells SplineCreator to create a new random level.
             GlobalDataContainer.Instance.storeIntValue(0, "levelSeed");
         }
-        if (!GlobalDataContainer.Instance.valueExists("maxObstacleCount", (int)0))
+        if (!GlobalDataContainer.Instance.valueExists("maxObstacleCount", 0))
         {
             GlobalDataContainer.Instance.storeIntValue(3, "maxObstacleCount");
         }
-        if (!GlobalDataContainer.Instance.valueExists("velocityCap", (int)0))
+        if (!GlobalDataContainer.Instance.valueExists("velocityCap", 0))
         {
             GlobalDataContainer.Instance.storeFloatValue(1.5f, "velocityCap");
         }
-        if (!GlobalDataContainer.Instance.valueExists("GraphicQuality", (int)0))
+        if (!GlobalDataContainer.Instance.valueExists("GraphicQuality", 0))
         {
             GlobalDataContainer.Instance.storeIntValue(1, "GraphicQuality");
         }
-        if (!GlobalDataContainer.Instance.valueExists("VRon", (int)0))
+        if (!GlobalDataContainer.Instance.valueExists("VRon", 0))
         {
             GlobalDataContainer.Instance.storeIntValue(0, "VRon");
         }
-        if (!GlobalDataContainer.Instance.valueExists("playerHitpoints", (int)0))
+        if (!GlobalDataContainer.Instance.valueExists("playerHitpoints", 0))
         {
             GlobalDataContainer.Instance.storeIntValue(6, "playerHitpoints");
         }
-        if (!GlobalDataContainer.Instance.valueExists("AudioOn", (int)0))
+        if (!GlobalDataContainer.Instance.valueExists("AudioOn", 0))
         {
             GlobalDataContainer.Instance.storeIntValue(1, "AudioOn");
         }
-        if (!GlobalDataContainer.Instance.valueExists("AudioVolume", (int)0))
+        if (!GlobalDataContainer.Instance.valueExists("AudioVolume", 0))
         {
             GlobalDataContainer.Instance.storeFloatValue(1, "AudioVolume");
         }
