@@ -11,7 +11,7 @@ public class flight : MonoBehaviour
     void Start()
     {
         rb = GetComponent<Rigidbody>();
-        rb.AddForce(new Vector3(0,0,1) * startingForce);
+        rb.AddForce(Vector3.forward * startingForce);
     }
 
     // Update is called once per frame

@@ -40,7 +40,7 @@ public class reticuleMover : MonoBehaviour {
 		// Every layer gets the same scale factor, layers.Length/4*2, for example 2 with four
 		// layers, because layerCount is not part of the product.
 		foreach(GameObject g in layers){
-			g.GetComponent<RectTransform>().position = center + offset * ((float)layers.Length / (float)layerCount*2f);
+			g.GetComponent<RectTransform>().position = center + offset * ((float)layers.Length / layerCount*2f);
 			layerCount--;
 		}
 	}
@@ -69,9 +69,9 @@ public class reticuleMover : MonoBehaviour {
 			colorWobblePosition -= 2.5f;
 		}
         // Needs at least four layers; each one turns on its own flipping direction.
-        layers[3].transform.Rotate(new Vector3(0f,0f,1f),rotationSpeed * move1 * Time.deltaTime);
-        layers[2].transform.Rotate(new Vector3(0f, 0f, 1f), rotationSpeed * move2 * Time.deltaTime);
-        layers[1].transform.Rotate(new Vector3(0f, 0f, 1f), rotationSpeed * move3 * Time.deltaTime);
-        layers[0].transform.Rotate(new Vector3(0f, 0f, 1f), rotationSpeed * move4 * Time.deltaTime);
+        layers[3].transform.Rotate(Vector3.forward,rotationSpeed * move1 * Time.deltaTime);
+        layers[2].transform.Rotate(Vector3.forward, rotationSpeed * move2 * Time.deltaTime);
+        layers[1].transform.Rotate(Vector3.forward, rotationSpeed * move3 * Time.deltaTime);
+        layers[0].transform.Rotate(Vector3.forward, rotationSpeed * move4 * Time.deltaTime);
 	}
 }
