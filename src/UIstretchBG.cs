@@ -21,11 +21,10 @@ public class UIstretchBG : MonoBehaviour
         // Sizes this header to fill half the space left above or below the band, plus 1 px so no
         // gap shows.
         float ourHeight = currentWidth / ratio;
-        Vector2 ol = new Vector2(
+        myself.sizeDelta = new Vector2(
             currentWidth,
             ((currentHeight - ourHeight) / 2f) + 1
         );
-        myself.sizeDelta = new Vector2(currentWidth, ol.y);
     }
 
     // Update is called once per frame
@@ -37,11 +36,10 @@ public class UIstretchBG : MonoBehaviour
             currentHeight = Screen.height;
             currentWidth = Screen.width;
             float ourHeight = currentWidth / ratio;
-            Vector2 ol = new Vector2(
+            myself.sizeDelta = new Vector2(
                 currentWidth,
                 ((currentHeight - ourHeight) / 2f) + 1
             );
-            myself.sizeDelta = new Vector2(currentWidth, ol.y);
         }
     }
 }
