@@ -447,10 +447,9 @@ public class SplineCreator : MonoBehaviour
         // some optimalization measures
 
         // set to center of far clip plane
-        Vector3 newCenter = new Vector3();
         // Bounds is a struct, so the Set calls below change copies and the mesh bounds stay the
         // same.
-        newCenter = currentCam.transform.position + currentCam.transform.forward * (currentCam.farClipPlane - currentCam.nearClipPlane) / 2.0f;
+        Vector3 newCenter = currentCam.transform.position + currentCam.transform.forward * (currentCam.farClipPlane - currentCam.nearClipPlane) / 2.0f;
         // apply new bounds center
         mesh.bounds.center.Set(newCenter.x, newCenter.y, newCenter.z);
         obstacle_mesh.bounds.center.Set(newCenter.x, newCenter.y, newCenter.z);
@@ -552,7 +551,7 @@ public class SplineCreator : MonoBehaviour
                     propBlock.SetVector("p2", (2 * getMorphedPosition(ci) - getMorphedControl(ci)));
                     propBlock.SetVector("p3", getMorphedPosition(ci));
 
-                    q = Quaternion.Euler(0, 0, 0);
+                    q = Quaternion.identity;
                     pos = vertices[ci].pickupPosition;
 
                     propBlock.SetVector("zOffset", new Vector3(1, 0.5f, 1));
@@ -570,7 +569,7 @@ public class SplineCreator : MonoBehaviour
         particleFlush += particleSpeed * Time.deltaTime;
         particleFlush = particleFlush % 1;
 
-        q = Quaternion.Euler(0, 0, 0);
+        q = Quaternion.identity;
         scale = new Vector3(0.002f, 0.002f, 0.002f);
         Vector3 offset = new Vector3(1, 0f, 0.002f);
 
