@@ -221,8 +221,7 @@ public class UIgeneralControl : MonoBehaviour
     {
         //while loading the last levelSeed ...
         int levelSeed = 0;
-        bool possessed = PlayerPrefs.HasKey(keyOfPlayerPref);
-        if (possessed)
+        if (PlayerPrefs.HasKey(keyOfPlayerPref))
         {
             levelSeed = PlayerPrefs.GetInt(keyOfPlayerPref);
         }
