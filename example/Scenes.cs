@@ -86,9 +86,8 @@ public static class Scenes
         tunnel.obstacles = obstacles.transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
         tunnel.cam = cam;
         tunnel.secondCam = vr ? Child(eye.transform, "Right Eye Camera").AddComponent<Camera>() : null;
-        // One ring a second, as the flyer crosses one segment a second; the tunnel moves on once
-        // for each camera it renders to.
-        tunnel.speed = vr ? 0.5f : 1;
+        // One ring a second, as the flyer crosses one segment a second.
+        tunnel.speed = 1;
 
         GameObject head = new GameObject("Head");
         flightpath path = new GameObject("FlightPath").AddComponent<flightpath>();

@@ -436,8 +436,10 @@ public class SplineCreator : MonoBehaviour
     // renders the genrated structures to a given camera
     private void renderSpline(Camera currentCam)
     {
+        // only the main camera's pass moves time on, so a second camera draws the same frame
+        float deltaTime = currentCam == cam ? Time.deltaTime : 0;
         // apply morphing
-        splineMotion += Time.deltaTime * 0.1f;
+        splineMotion += deltaTime * 0.1f;
         for (int i = 0; i < splineLength; i++)
         {
             // Every ring gets the same morph, so the whole tube sways together.
@@ -455,7 +457,7 @@ public class SplineCreator : MonoBehaviour
         obstacle_mesh.bounds.center.Set(newCenter.x, newCenter.y, newCenter.z);
         particle_mesh.bounds.center.Set(newCenter.x, newCenter.y, newCenter.z);
 
-        t += Time.deltaTime * speed;  // progress the time value to travel the spline
+        t += deltaTime * speed;  // progress the time value to travel the spline
         //
         if (t > 1)
         {
@@ -566,7 +568,7 @@ public class SplineCreator : MonoBehaviour
 
         // Keeps the flow phase in [0, 1) so that particle z plus the phase stays within one
         // segment after % 1.
-        particleFlush += particleSpeed * Time.deltaTime;
+        particleFlush += particleSpeed * deltaTime;
         particleFlush = particleFlush % 1;
 
         q = Quaternion.identity;

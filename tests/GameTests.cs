@@ -66,13 +66,19 @@ public class GameTests
     }
 
     [Fact]
-    public void VRGameDrawsEverythingToBothCameras()
+    public void VRGameDrawsEverythingToBothCamerasAndMovesOnOnceAFrame()
     {
-        string report = Player.StartGame(2, Seed, vr: true) + Player.Run("frames 1");
+        string report = Player.StartGame(2, Seed, vr: true) + Player.Run("frames 70");
         string[] lines = report.Split(Environment.NewLine);
         Assert.Contains("loading scene 3", lines);
         string main = lines.Single(l => l.StartsWith("Main Camera: ring 15, "));
         Assert.Contains("Right Eye Camera: " + main.Substring("Main Camera: ".Length), lines);
+        List<object> bothCameras = Tunnel();
+
+        Player.StartGame(2, Seed);
+        Player.Run("frames 70");
+        List<object> mainCamera = Tunnel();
+        Assert.Equal(mainCamera.Concat(mainCamera), bothCameras);
     }
 
     [Fact]
