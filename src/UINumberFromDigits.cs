@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 
 /// <summary>
-/// Draws a positive integer as digit Image children from right to left, one child per digit,
+/// Draws a non-negative integer as digit Image children from right to left, one child per digit,
 /// reusing existing children.
 /// </summary>
 public class UINumberFromDigits : MonoBehaviour
@@ -36,9 +36,9 @@ public class UINumberFromDigits : MonoBehaviour
             float currentXoffset = 0;
             int digitCounter = 0;
 
-            // With number 0 or negative, no digits are drawn; children left from a longer earlier
-            // number are removed below.
-            while (number > 0)
+            // Zero is drawn as one 0 digit; with a negative number, no digits are drawn; children
+            // left from a longer earlier number are removed below.
+            while (number > 0 || (number == 0 && digitCounter == 0))
             {
                 int thisDigit = number % 10;
                 number = number / 10;

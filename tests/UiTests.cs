@@ -80,6 +80,9 @@ public class UiTests
         Player.Run("Score generateNumber 45", "frames 1");
         Assert.Equal("54", Digits(score));
 
+        Player.Run("Score generateNumber 0", "frames 1");
+        Assert.Equal("0", Digits(score));
+
         Player.Run("Score clearNumber", "frames 1");
         Assert.Equal(0, score.childCount);
     }
