@@ -49,6 +49,7 @@ public static class Scenes
         loading.background = Picture(loading.transform, "Background", 0);
         loading.circularBar = Picture(loading.transform, "CircularBar", 0);
         loading.logo = Picture(loading.transform, "Logo", 0);
+        loading.fadeSpeed = 2; // a fade of half a second
 
         UIstretchBG band = Ui("LogoBand", null).AddComponent<UIstretchBG>();
         band.LogoCutOut = Picture(band.transform, "LogoCutOut", 1);

@@ -26,12 +26,11 @@ public class progressBar : MonoBehaviour {
 	void Update () {
 		float deltaTime = Time.deltaTime;
 		if(fadeInProgress){
-			// Alpha changes by deltaTime/fadeSpeed each frame; with 0.001 and a 60 fps frame,
-			// about 16.7 per frame, so a fade ends in one frame.
-			Debug.Log(background.color.a + (currentFadeDirection * (deltaTime / fadeSpeed)));
-			background.color = new Color(background.color.r,background.color.g,background.color.b,background.color.a + (currentFadeDirection * (deltaTime / fadeSpeed)));
-			circularBar.color = new Color(circularBar.color.r,circularBar.color.g,circularBar.color.b,circularBar.color.a + (currentFadeDirection * (deltaTime / fadeSpeed)));
-			logo.color = new Color(logo.color.r,logo.color.g,logo.color.b,logo.color.a + (currentFadeDirection * (deltaTime / fadeSpeed)));
+			// Alpha changes by fadeSpeed a second.
+			Debug.Log(background.color.a + (currentFadeDirection * (deltaTime * fadeSpeed)));
+			background.color = new Color(background.color.r,background.color.g,background.color.b,background.color.a + (currentFadeDirection * (deltaTime * fadeSpeed)));
+			circularBar.color = new Color(circularBar.color.r,circularBar.color.g,circularBar.color.b,circularBar.color.a + (currentFadeDirection * (deltaTime * fadeSpeed)));
+			logo.color = new Color(logo.color.r,logo.color.g,logo.color.b,logo.color.a + (currentFadeDirection * (deltaTime * fadeSpeed)));
 			// Only the background alpha decides when to stop; the other two images are snapped to
 			// match it.
 			if(background.color.a >= 1f){

@@ -13,9 +13,11 @@ public class UiTests
         Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
         progressBar bar = Player.Get<progressBar>("Loading");
         Image[] images = { bar.background, bar.circularBar, bar.logo };
-        Player.Run("frames 1", "Loading fadeIn", "frames 2");
+        Player.Run("frames 1", "Loading fadeIn", "frames 15");
+        Assert.All(images, i => Assert.Equal(0.5f, i.color.a, 0.001f));
+        Player.Run("frames 16");
         Assert.All(images, i => Assert.Equal(1f, i.color.a));
-        Player.Run("Loading fadeOut", "frames 2");
+        Player.Run("Loading fadeOut", "frames 31");
         Assert.All(images, i => Assert.Equal(0f, i.color.a));
 
         Player.Run("Loading setBar -0.5");
