@@ -36,9 +36,9 @@ public class reticuleMover : MonoBehaviour {
 	void Update () {
 		screenWH = new Vector2(Screen.width,Screen.height);
 		center = screenWH / 2;
-		int layerCount = 4;
-		// Every layer gets the same scale factor, layers.Length/4*2, for example 2 with four
-		// layers, because layerCount is not part of the product.
+		int layerCount = layers.Length;
+		// Each layer gets its own scale factor, layers.Length/layerCount*2: with four layers 2,
+		// 8/3, 4 and 8.
 		foreach(GameObject g in layers){
 			g.GetComponent<RectTransform>().position = center + offset * ((float)layers.Length / layerCount*2f);
 			layerCount--;
